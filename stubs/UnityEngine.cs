@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine and UnityEngine.UI): not the engine, only the members the
-// game's scripts call, plus the hooks a host needs to play Unity's part (Resources.Register,
-// GUILayout.pressedLabel, GameObject.SendMessage). Nothing is rendered.
+// game's scripts call, plus the host's hooks (Resources.Register, GUILayout.pressedLabel,
+// GameObject.SendMessage, Animator.playedState). Nothing is rendered.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,35 +19,18 @@ namespace UnityEngine
         /// <summary>
         /// A GameObject is copied with a copy of each of its components.
         /// </summary>
-        public static Object Instantiate(Object original)
-        {
-            return original.Copy();
-        }
+        public static Object Instantiate(Object original) => original.Copy();
 
         /// <summary>
         /// Destroys at once; from then on the object compares equal to null.
         /// </summary>
-        public static void Destroy(Object obj)
-        {
-            obj?.OnDestroy();
-        }
+        public static void Destroy(Object obj) => obj?.OnDestroy();
 
-        /// <summary>
-        /// There are no scenes to change here.
-        /// </summary>
-        public static void DontDestroyOnLoad(Object target)
-        {
-        }
+        public static void DontDestroyOnLoad(Object target) { }
 
-        internal virtual Object Copy()
-        {
-            return (Object)MemberwiseClone();
-        }
+        internal virtual Object Copy() => (Object)MemberwiseClone();
 
-        internal virtual void OnDestroy()
-        {
-            m_destroyed = true;
-        }
+        internal virtual void OnDestroy() => m_destroyed = true;
 
         public static bool operator ==(Object a, Object b)
         {
@@ -56,29 +39,16 @@ namespace UnityEngine
             return aNull || bNull ? aNull && bNull : ReferenceEquals(a, b);
         }
 
-        public static bool operator !=(Object a, Object b)
-        {
-            return !(a == b);
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Object obj ? this == obj : other is null && this == null;
-        }
-
-        public override int GetHashCode()
-        {
-            return base.GetHashCode();
-        }
+        public static bool operator !=(Object a, Object b) => !(a == b);
+        public override bool Equals(object other) => other is Object obj ? this == obj : other is null && this == null;
+        public override int GetHashCode() => base.GetHashCode();
     }
 
     public sealed class GameObject : Object
     {
         private readonly List<Component> m_components = new List<Component>();
 
-        public GameObject() : this("New Game Object")
-        {
-        }
+        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
@@ -90,25 +60,11 @@ namespace UnityEngine
         public int layer { get; set; }
         public bool activeSelf { get; private set; } = true;
 
-        public void SetActive(bool value)
-        {
-            activeSelf = value;
-        }
+        public void SetActive(bool value) => activeSelf = value;
 
-        /// <summary>
-        /// Calls the component's Awake at once, as Unity does.
-        /// </summary>
-        public T AddComponent<T>() where T : Component, new()
-        {
-            T component = new T();
-            Attach(component);
-            return component;
-        }
+        public T AddComponent<T>() where T : Component, new() => (T)Attach(new T());
 
-        public T GetComponent<T>()
-        {
-            return m_components.OfType<T>().FirstOrDefault();
-        }
+        public T GetComponent<T>() => m_components.OfType<T>().FirstOrDefault();
 
         /// <summary>
         /// Calls the named method, private ones too, on each component.
@@ -117,21 +73,27 @@ namespace UnityEngine
         {
             foreach (Component component in m_components.ToArray())
             {
-                component.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(component, null);
+                Call(component, methodName);
             }
         }
 
-        private void Attach(Component component)
+        private static void Call(Component component, string methodName)
+        {
+            component.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(component, null);
+        }
+
+        /// <summary>
+        /// Calls the component's Awake at once, as Unity does.
+        /// </summary>
+        private Component Attach(Component component)
         {
             component.gameObject = this;
             m_components.Add(component);
-            component.GetType().GetMethod("Awake", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(component, null);
+            Call(component, "Awake");
+            return component;
         }
 
-        internal void Remove(Component component)
-        {
-            m_components.Remove(component);
-        }
+        internal void Remove(Component component) => m_components.Remove(component);
 
         internal override Object Copy()
         {
@@ -165,10 +127,7 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
 
-        public T GetComponent<T>()
-        {
-            return gameObject.GetComponent<T>();
-        }
+        public T GetComponent<T>() => gameObject.GetComponent<T>();
 
         internal override void OnDestroy()
         {
@@ -177,13 +136,8 @@ namespace UnityEngine
         }
     }
 
-    public class Behaviour : Component
-    {
-    }
-
-    public class MonoBehaviour : Behaviour
-    {
-    }
+    public class Behaviour : Component { }
+    public class MonoBehaviour : Behaviour { }
 
     public class Transform : Component, IEnumerable
     {
@@ -200,50 +154,26 @@ namespace UnityEngine
             parent?.m_children.Add(this);
         }
 
-        public IEnumerator GetEnumerator()
-        {
-            return m_children.GetEnumerator();
-        }
+        public IEnumerator GetEnumerator() => m_children.GetEnumerator();
     }
 
-    public class RectTransform : Transform
-    {
-    }
+    public class RectTransform : Transform { }
 
     public struct Vector2
     {
-        public float x;
-        public float y;
+        public float x, y;
 
-        public Vector2(float x, float y)
-        {
-            this.x = x;
-            this.y = y;
-        }
+        public Vector2(float x, float y) { this.x = x; this.y = y; }
     }
 
     public struct Vector3
     {
-        public float x;
-        public float y;
-        public float z;
+        public float x, y, z;
 
-        public Vector3(float x, float y, float z)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = z;
-        }
+        public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 
-        public static Vector3 operator +(Vector3 a, Vector3 b)
-        {
-            return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
-        }
-
-        public override string ToString()
-        {
-            return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z);
-        }
+        public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+        public override string ToString() => string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z);
     }
 
     public static class Mathf
@@ -256,9 +186,6 @@ namespace UnityEngine
     {
         private static readonly System.Random s_random = new System.Random();
 
-        /// <summary>
-        /// max is exclusive, as in Unity's int overload.
-        /// </summary>
         public static int Range(int min, int max) => s_random.Next(min, max);
     }
 
@@ -274,25 +201,15 @@ namespace UnityEngine
     {
         public static event Action quitting;
 
-        public static void Quit()
-        {
-            quitting?.Invoke();
-        }
+        public static void Quit() => quitting?.Invoke();
     }
 
     public class Animator : Behaviour
     {
-        /// <summary>
-        /// The state last played; a host reads it in place of a renderer.
-        /// </summary>
         public int playedState { get; private set; }
 
         public static int StringToHash(string name) => name.GetHashCode();
-
-        public void Play(int stateNameHash)
-        {
-            playedState = stateNameHash;
-        }
+        public void Play(int stateNameHash) => playedState = stateNameHash;
     }
 
     public class SpriteRenderer : Component
@@ -302,27 +219,16 @@ namespace UnityEngine
         public int sortingOrder { get; set; }
     }
 
-    public class Sprite : Object
-    {
-    }
-
-    public class AudioClip : Object
-    {
-    }
+    public class Sprite : Object { }
+    public class AudioClip : Object { }
+    public class ScriptableObject : Object { }
 
     /// <summary>
     /// A sound device: it prints the clip's name.
     /// </summary>
     public class AudioSource : Behaviour
     {
-        public void PlayOneShot(AudioClip clip)
-        {
-            Console.WriteLine("[Sound] " + clip.name);
-        }
-    }
-
-    public class ScriptableObject : Object
-    {
+        public void PlayOneShot(AudioClip clip) => Console.WriteLine("[Sound] " + clip.name);
     }
 
     public class TextAsset : Object
@@ -342,19 +248,15 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        private const string FILE = "PlayerPrefs.txt";
         private static readonly Dictionary<string, int> s_values = new Dictionary<string, int>();
 
         public static void SetInt(string key, int value) => s_values[key] = value;
-        public static int GetInt(string key, int defaultValue = 0) => s_values.TryGetValue(key, out int value) ? value : defaultValue;
+        public static int GetInt(string key) => s_values.TryGetValue(key, out int value) ? value : 0;
 
         /// <summary>
-        /// Writes the values to a file in the working folder.
+        /// Writes the values to PlayerPrefs.txt in the working folder.
         /// </summary>
-        public static void Save()
-        {
-            File.WriteAllLines(FILE, s_values.Select(pair => pair.Key + "=" + pair.Value));
-        }
+        public static void Save() => File.WriteAllLines("PlayerPrefs.txt", s_values.Select(pair => pair.Key + "=" + pair.Value));
     }
 
     public static class Resources
@@ -362,21 +264,21 @@ namespace UnityEngine
         private static readonly Dictionary<string, Object> s_assets = new Dictionary<string, Object>();
 
         /// <summary>
-        /// The host's way to put an asset, such as a prefab, under a path.
+        /// The host puts an asset, such as a prefab, under a path.
         /// </summary>
         public static void Register(string path, Object asset) => s_assets[path] = asset;
 
-        public static Object Load(string path) => s_assets.TryGetValue(path, out Object asset) ? asset : Load<GameObject>(path);
+        public static Object Load(string path) => Load<GameObject>(path);
 
         /// <summary>
-        /// A registered asset; else a TextAsset from Resources/path.txt beside the program (null if
-        /// none); else a blank placeholder named after the path.
+        /// The asset put under the path; else a TextAsset from Resources/path.txt beside the program
+        /// (null if none); else a blank placeholder named after the path.
         /// </summary>
         public static T Load<T>(string path) where T : Object, new()
         {
-            if (s_assets.TryGetValue(path, out Object asset) && asset is T found)
+            if (s_assets.TryGetValue(path, out Object asset))
             {
-                return found;
+                return (T)asset;
             }
             if (typeof(T) == typeof(TextAsset))
             {
