@@ -29,7 +29,7 @@ public static class Program
             realm.auras[i] = new Sprite { name = "aura" + (i + 1) };
         }
         realm.arrows = new[] { new GameObject("arrowLeft"), new GameObject("arrowRight") };
-        realm.bossPos = new GameObject("bossPos").transform;
+        realm.bossPos = new GameObject("bossPos") { layer = 5 }.transform;
         for (int i = 0; i < realm.realmItemIcons.Length; i++)
         {
             realm.realmItemIcons[i] = New<RealmItemIcon>("reward" + i);
@@ -51,10 +51,7 @@ public static class Program
         Resources.Register("Battle/boss_wyvern", NewBoss("Battle/boss_wyvern", new Vector3(-5, 0, 0), new Vector3(0, 60, 0)));
     }
 
-    private static T New<T>(string name) where T : Component, new()
-    {
-        return new GameObject(name).AddComponent<T>();
-    }
+    private static T New<T>(string name) where T : Component, new() => new GameObject(name).AddComponent<T>();
 
     private static GameObject NewInfo<T>(string name) where T : CommonInfoUI, new()
     {
@@ -97,21 +94,21 @@ public static class Program
         return realm;
     }
 
-    public static void Frames(int p_count, float p_deltaTime = 0.1f)
+    public static void Frames(int p_count)
     {
         for (int i = 0; i < p_count; i++)
         {
-            Timing.Update(p_deltaTime);
+            Timing.Update(0.1f);
         }
     }
 
-    private static void Show(string p_step)
+    private static void Show(string p_step, RealmUI p_realm = null)
     {
         Console.WriteLine("== {0}: current screen {1}", p_step, UIManager.instance.currentUI?.name ?? "none");
-    }
-
-    private static void ShowRealm(RealmUI p_realm)
-    {
+        if (p_realm == null)
+        {
+            return;
+        }
         Console.WriteLine("   {0} / {1} / SP {2} / aura {3} / stars lit {4} / {5}", p_realm.realmName.text, p_realm.bossName.text,
             p_realm.spAmount.text, p_realm.aura.sprite.name, p_realm.stars.Count(star => star.activeSelf), p_realm.textDisappear.text);
         Console.WriteLine("   boss {0} shown {1} at bossPos {2}, copy background {3}; rewards shown {4}", p_realm.bossCopyBg.sprite?.name,
@@ -134,18 +131,12 @@ public static class Program
         Console.WriteLine("== Anti-cheat keys set, detection started: {0}", ObscuredCheatingDetector.Instance != null);
 
         MenuUI menu = new GameObject("ui_menu").AddComponent<MenuUI>();
-        menu.OnClickCharacter();
-        Show("Menu Character");
-        menu.OnClickCharacter();
-        Show("Menu Character again");
-        menu.OnClickStory();
-        Show("Menu Story");
-        menu.OnClickSkill();
-        Show("Menu Skill");
-        menu.OnClickStory();
-        Show("Menu Story");
-        menu.OnClickStory();
-        Show("Menu Story again");
+        foreach ((string label, Action press) in new (string, Action)[] { ("Character", menu.OnClickCharacter), ("Character", menu.OnClickCharacter),
+            ("Story", menu.OnClickStory), ("Skill", menu.OnClickSkill), ("Story", menu.OnClickStory), ("Story", menu.OnClickStory) })
+        {
+            press();
+            Show("Menu " + label);
+        }
 
         SeniaPlayerData player = SeniaPlayerData.instance;
         player.Violet = 150;
@@ -156,24 +147,20 @@ public static class Program
 
         RealmUI realm = OpenRealm(realms, 0);
         Frames(3);
-        Show("Realm screen opened (FIND)");
-        ShowRealm(realm);
+        Show("Realm screen opened (FIND)", realm);
         realm.OnDotAnimationStart();
         Console.WriteLine("   dot 1 moved to {0}", realm.dots[1].transform.localPosition);
         realm.OnBossImgActive();
         realm.OnRewardActiveFade();
         realm.OnAnimationEnd();
-        Show("Animation events played");
-        ShowRealm(realm);
+        Show("Animation events played", realm);
 
         realm.OnClickRightArrow();
         Frames(3);
-        Show("Right arrow (DEFAULT)");
-        ShowRealm(realm);
+        Show("Right arrow (DEFAULT)", realm);
         realm.OnClickRightArrow();
         Frames(3);
-        Show("Right arrow wraps to the first realm");
-        ShowRealm(realm);
+        Show("Right arrow wraps to the first realm", realm);
 
         realm.realmItemIcons[1].OnPointerDown();
         Console.WriteLine("== Reward pressed: info window shown {0}: {1} - {2}", realm.fullInfoWindow.activeSelf, realm.fullInfoName.text, realm.fullInfoDesc.text);

@@ -7,9 +7,7 @@ namespace Firebase.Analytics
 {
     public class Parameter
     {
-        public Parameter(string parameterName, long parameterValue) : this(parameterName, (object)parameterValue)
-        {
-        }
+        public Parameter(string parameterName, long parameterValue) : this(parameterName, (object)parameterValue) { }
 
         internal Parameter(string parameterName, object parameterValue)
         {
@@ -31,7 +29,6 @@ namespace Firebase.Analytics
         public static readonly List<KeyValuePair<string, Parameter[]>> loggedEvents = new List<KeyValuePair<string, Parameter[]>>();
 
         public static void LogEvent(string name) => LogEvent(name, new Parameter[0]);
-        public static void LogEvent(string name, string parameterName, int parameterValue) => LogEvent(name, new Parameter(parameterName, (long)parameterValue));
         public static void LogEvent(string name, string parameterName, long parameterValue) => LogEvent(name, new Parameter(parameterName, parameterValue));
         public static void LogEvent(string name, string parameterName, double parameterValue) => LogEvent(name, new Parameter(parameterName, (object)parameterValue));
         public static void LogEvent(string name, string parameterName, string parameterValue) => LogEvent(name, new Parameter(parameterName, (object)parameterValue));

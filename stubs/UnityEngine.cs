@@ -66,9 +66,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => m_components.OfType<T>().FirstOrDefault();
 
-        /// <summary>
-        /// Calls the named method, private ones too, on each component.
-        /// </summary>
         public void SendMessage(string methodName)
         {
             foreach (Component component in m_components.ToArray())
@@ -136,8 +133,7 @@ namespace UnityEngine
         }
     }
 
-    public class Behaviour : Component { }
-    public class MonoBehaviour : Behaviour { }
+    public class MonoBehaviour : Component { }
 
     public class Transform : Component, IEnumerable
     {
@@ -204,7 +200,7 @@ namespace UnityEngine
         public static void Quit() => quitting?.Invoke();
     }
 
-    public class Animator : Behaviour
+    public class Animator : Component
     {
         public int playedState { get; private set; }
 
@@ -226,7 +222,7 @@ namespace UnityEngine
     /// <summary>
     /// A sound device: it prints the clip's name.
     /// </summary>
-    public class AudioSource : Behaviour
+    public class AudioSource : Component
     {
         public void PlayOneShot(AudioClip clip) => Console.WriteLine("[Sound] " + clip.name);
     }
@@ -264,7 +260,7 @@ namespace UnityEngine
         private static readonly Dictionary<string, Object> s_assets = new Dictionary<string, Object>();
 
         /// <summary>
-        /// The host puts an asset, such as a prefab, under a path.
+        /// Host hook: puts an asset, such as a prefab, under a path.
         /// </summary>
         public static void Register(string path, Object asset) => s_assets[path] = asset;
 
@@ -292,12 +288,12 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
-    public class Text : Behaviour
+    public class Text : Component
     {
         public string text { get; set; }
     }
 
-    public class Button : Behaviour
+    public class Button : Component
     {
         public bool interactable { get; set; } = true;
     }
