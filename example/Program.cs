@@ -190,6 +190,8 @@ public static class Program
         Frames(3);
         Show("Realm whose time is up");
 
+        // A development build draws the analytics test buttons.
+        Debug.isDebugBuild = true;
         foreach (string label in new[] { SeniaAnalyticsManager.ADS_REWARD_VIOLET, SeniaAnalyticsManager.ADS_REWARD_SP5X, SeniaAnalyticsManager.ADS_REWARD_SP1X })
         {
             GUILayout.pressedLabel = label;

@@ -33,6 +33,7 @@ public class MenuUI : MonoBehaviour
 		UIManager.instance.CloseUI(uiStory, null, UIManager.TransferEffect.FADE);
 		UIManager.instance.CloseUI(uiShop, null, UIManager.TransferEffect.FADE);
 		UIManager.instance.CloseUI(uiSetting, null, UIManager.TransferEffect.FADE);
+		uiCharacter = uiSkillEnhance = uiEquip = uiStory = uiShop = uiSetting = null;
 	}
 
 	public void OnClickCharacter()

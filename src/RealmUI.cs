@@ -292,7 +292,7 @@ public class RealmUI : SeniaUIBase
     }
 
     private const float r = 250f;
-    private const float angle = 360f / 10;
+    private const float angle = 360f / 10 * Mathf.Deg2Rad;
 
     /// <summary>
     /// Called when the FIND reveal animation shows the boss.

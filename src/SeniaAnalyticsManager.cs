@@ -46,10 +46,14 @@ public class SeniaAnalyticsManager : MonoBehaviour
     public const string TUTORIAL_COMPLETE = "complete";
 
     /// <summary>
-    /// On-screen buttons that log test_event once for each reward key.
+    /// On-screen buttons, in development builds only, that log test_event once for each reward key.
     /// </summary>
     void OnGUI()
     {
+        if (!Debug.isDebugBuild)
+        {
+            return;
+        }
         if (GUILayout.Button(ADS_REWARD_VIOLET))
         {
             FirebaseAnalytics.LogEvent("test_event", ADS_REWARD_VIOLET, ADS_REWARD_VIOLET);

@@ -174,6 +174,7 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public const float Deg2Rad = (float)Math.PI / 180f;
         public static float Cos(float f) => (float)Math.Cos(f);
         public static float Sin(float f) => (float)Math.Sin(f);
     }
@@ -187,6 +188,8 @@ namespace UnityEngine
 
     public static class Debug
     {
+        /// <summary>Set by the host: true in the editor and development builds.</summary>
+        public static bool isDebugBuild;
         public static void Log(object message) => Console.WriteLine("[Log] " + message);
         public static void LogWarning(object message) => Console.WriteLine("[Warning] " + message);
         public static void LogError(object message) => Console.WriteLine("[Error] " + message);

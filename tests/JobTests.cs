@@ -70,7 +70,7 @@ public class JobTests
         Assert.NotNull(story.GetComponent<SelectStoryMenuUI>());
         menu.OnClickSkill();
         Assert.True(story == null);
-        // The field still holds the closed screen, which reads as null, so Story opens again.
+        // Closing the sub-menus cleared the field, so Story opens again.
         menu.OnClickStory();
         story = Current;
         Assert.NotNull(story.GetComponent<SelectStoryMenuUI>());
@@ -102,7 +102,7 @@ public class JobTests
         Assert.All(realm.realmItemIcons, icon => Assert.False(icon.gameObject.activeSelf));
         Assert.Equal(Animator.StringToHash("anim_ui_realm_find"), realm.animator.playedState);
         realm.OnDotAnimationStart();
-        Assert.Equal(250f * Mathf.Sin(36f), realm.dots[1].transform.localPosition.y);
+        Assert.Equal(146.95f, realm.dots[1].transform.localPosition.y, 2);
         realm.OnBossImgActive();
         Assert.True(Boss(realm).activeSelf);
         Assert.Equal(Animator.StringToHash("idle"), Boss(realm).GetComponent<Animator>().playedState);
@@ -244,6 +244,9 @@ public class JobTests
         analytics.LogTest("t");
         GUILayout.pressedLabel = SeniaAnalyticsManager.ADS_REWARD_SP5X;
         analytics.gameObject.SendMessage("OnGUI");
+        Debug.isDebugBuild = true;
+        analytics.gameObject.SendMessage("OnGUI");
+        Debug.isDebugBuild = false;
         Assert.Equal(new[] { "level_up(level=12)", "ads_reward(violet=1)", "clear_prologue()", "area_complete(area_id=3)", "area_complete(map_id=7)", "test_event(t=100)", "test_event(sp5x=5)" },
             FirebaseAnalytics.loggedEvents.Skip(start).Select(e => e.Key + "(" + string.Join<Parameter>(", ", e.Value) + ")"));
         Assert.IsType<long>(FirebaseAnalytics.loggedEvents[start].Value[0].value);
