@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine and UnityEngine.UI): not the engine, only the members the
 // game's scripts call, plus the host's hooks (Resources.Register, GUILayout.pressedLabel,
-// GameObject.SendMessage, Animator.playedState). Nothing is rendered.
+// GameObject.SendMessage, Animator.playedState, Debug.isDebugBuild). Nothing is rendered.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -188,7 +188,9 @@ namespace UnityEngine
 
     public static class Debug
     {
-        /// <summary>Set by the host: true in the editor and development builds.</summary>
+        /// <summary>
+        /// Set by the host: true in the editor and development builds.
+        /// </summary>
         public static bool isDebugBuild;
         public static void Log(object message) => Console.WriteLine("[Log] " + message);
         public static void LogWarning(object message) => Console.WriteLine("[Warning] " + message);
