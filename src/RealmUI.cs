@@ -45,7 +45,7 @@ public class RealmUI : SeniaUIBase
     private static readonly int HASH_FIND = Animator.StringToHash("anim_ui_realm_find");
     private static readonly int HASH_ARROW = Animator.StringToHash("anim_ui_realm_arrow");
     protected static readonly int HASH_IDLE = Animator.StringToHash("idle");
-    private MovementEffects.CoroutineHandle coroutineStartSetUIInfo;
+    private CoroutineHandle coroutineStartSetUIInfo;
     private long currentUnixTime;
 
     /// <summary>
@@ -107,7 +107,7 @@ public class RealmUI : SeniaUIBase
         aura.sprite = auras[currentRealmData.star-1];
         for (int idx = 0; idx < stars.Length; idx++)
         {
-            stars[idx].SetActive(currentRealmData.star-1 >= idx ? true : false);
+            stars[idx].SetActive(currentRealmData.star-1 >= idx);
         }
         // Removes the previous realm's boss before the new one loads.
         if(null != bossPrefab)
@@ -121,7 +121,7 @@ public class RealmUI : SeniaUIBase
         // The load callback may run later and reads m_state at that time, not at call time.
         ResourceManager.instance.Load(UI_BATTLE + currentRealmData.bossPrefab, (Object obj) => {
 
-            Vector3 bossPosOffset = new Vector3(0, 0, 0);
+            Vector3 bossPosOffset = Vector3.zero;
             GameObject bossPrefab = Instantiate(obj) as GameObject;
 
             bossPrefab.transform.SetParent(bossPos, false);
@@ -140,7 +140,7 @@ public class RealmUI : SeniaUIBase
             // The parent moves opposite to the sprite's local offset, so the sprite lands on
             // bossPos plus realmUiOffset. The copy background mirrors the sprite's position, flip
             // and scale.
-            bossPos.transform.localPosition = new Vector3(-bossSpriteRender.transform.localPosition.x, -bossSpriteRender.transform.localPosition.y, 0) + bossPosOffset;
+            bossPos.localPosition = new Vector3(-bossSpriteRender.transform.localPosition.x, -bossSpriteRender.transform.localPosition.y, 0) + bossPosOffset;
             bossCopyBg.transform.localPosition = new Vector3(bossSpriteRender.transform.localPosition.x, bossSpriteRender.transform.localPosition.y, 0);
 
             bossCopyBg.sprite = bossSpriteRender.sprite;
@@ -347,11 +347,11 @@ public class RealmUI : SeniaUIBase
         {
             EventManager.instance.SendEvent(EventManager.EventID.UpdateVioletAmountWindow, true);
             ui.Setup(string.Format(LocalizationManager.instance.GetString(L10N_UI_BAG_SPACE_ADD_MSG1, true), SeniaDefineScriptableObject.instance.bagSpaceCost.y), null,
-                new CommonInfoUI.CommonUICallback(AddSpaceBtnOkCb),
-                new CommonInfoUI.CommonUICallback(() => {
+                AddSpaceBtnOkCb,
+                () => {
                     Debug.Log("OnClickBtnCancel: cancel");
                     EventManager.instance.SendEvent(EventManager.EventID.UpdateVioletAmountWindow, false);
-                })
+                }
             );
             if (SeniaPlayerData.instance.Violet < (int)SeniaDefineScriptableObject.instance.bagSpaceCost.y)
             {

@@ -133,7 +133,7 @@ public class SeniaAnalyticsManager : MonoBehaviour
     public static void LogLevelup(int parameterValue)
     {
         LogEvent(FirebaseAnalytics.EventLevelUp,
-            new Parameter(FirebaseAnalytics.ParameterLevel, (long)parameterValue)
+            new Parameter(FirebaseAnalytics.ParameterLevel, parameterValue)
         );
     }
 
