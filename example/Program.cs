@@ -1,4 +1,4 @@
-// The start: Unity is not here, so this program does Unity's part: it puts the prefabs under their
+// Unity is not here, so this program does Unity's part: it puts the prefabs under their
 // Resources paths, runs the frames and presses the buttons a player would.
 using System;
 using System.Collections.Generic;
@@ -112,7 +112,7 @@ public static class Program
         Console.WriteLine("   {0} / {1} / SP {2} / aura {3} / stars lit {4} / {5}", p_realm.realmName.text, p_realm.bossName.text,
             p_realm.spAmount.text, p_realm.aura.sprite.name, p_realm.stars.Count(star => star.activeSelf), p_realm.textDisappear.text);
         Console.WriteLine("   boss {0} shown {1} at bossPos {2}, copy background {3}; rewards shown {4}", p_realm.bossCopyBg.sprite?.name,
-            ((Transform)p_realm.bossPos.Cast<Transform>().Last()).gameObject.activeSelf, p_realm.bossPos.localPosition,
+            p_realm.bossPos.Cast<Transform>().Last().gameObject.activeSelf, p_realm.bossPos.localPosition,
             p_realm.bossCopyBg.transform.localPosition, p_realm.realmItemIcons.Count(icon => icon.gameObject.activeSelf));
     }
 

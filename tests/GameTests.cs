@@ -11,16 +11,17 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job, through the prefabs of the start, then the rules the jobs rest on.
+/// The menu, the realm screen and the two managers, through the example's prefabs, with the rules
+/// they rest on.
 /// </summary>
-public class JobTests
+public class GameTests
 {
     private readonly List<string> m_events = new List<string>();
     private readonly SeniaPlayerData m_player = SeniaPlayerData.instance;
     private readonly List<RealmData> m_realms = Program.NewRealms();
     private readonly long m_now = SeniaPlayerData.GetUnixTimeNow;
 
-    public JobTests()
+    public GameTests()
     {
         Program.RegisterPrefabs();
         foreach (EventManager.EventID id in new[] { EventManager.EventID.RealmClearTimeOver, EventManager.EventID.RealmUIClose, EventManager.EventID.UpdateVioletAmountWindow })
@@ -36,7 +37,7 @@ public class JobTests
 
     private static GameObject Current => UIManager.instance.currentUI;
 
-    private static GameObject Boss(RealmUI realm) => ((Transform)realm.bossPos.Cast<Transform>().Single()).gameObject;
+    private static GameObject Boss(RealmUI realm) => realm.bossPos.Cast<Transform>().Single().gameObject;
 
     private RealmUI OpenLoaded(int idx, RealmUI.AnimatorState state = RealmUI.AnimatorState.FIND)
     {
@@ -90,7 +91,7 @@ public class JobTests
         Assert.Equal("(-10.0, 50.0, 0.0)", realm.bossPos.localPosition.ToString());
         Assert.Equal("(10.0, -20.0, 0.0)", realm.bossCopyBg.transform.localPosition.ToString());
         Assert.Equal(new[] { "WeaponIcon_S/ui_weaponicon_S2", "ItemIcon/ui_itemicon", "WeaponIcon_S/ui_weaponicon_S2" },
-            realm.realmItemIcons.Select(icon => ((Transform)icon.transform.Cast<Transform>().Single()).gameObject.name));
+            realm.realmItemIcons.Select(icon => icon.transform.Cast<Transform>().Single().gameObject.name));
         Assert.Matches("^01:02:0[45]後消失$", realm.textDisappear.text);
     }
 
