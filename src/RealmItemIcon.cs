@@ -5,8 +5,6 @@ using UnityEngine;
 /// </summary>
 public class RealmItemIcon : MonoBehaviour
 {
-    private const string UI_WEAPONICON_S = "WeaponIcon_S/ui_weaponicon_S2";
-    private const string UI_ITEMICON = "ItemIcon/ui_itemicon";
     private GameObject m_imageObj;
     private TableData m_data;
     private System.Action<bool, string, string, int> m_callback;
@@ -18,12 +16,12 @@ public class RealmItemIcon : MonoBehaviour
 
     public void Setup(WeaponData p_data, System.Action<bool, string, string, int> p_callback)
     {
-        Setup(UI_WEAPONICON_S, p_data, p_callback);
+        Setup(RealmUI.UI_WEAPONICON_S, p_data, p_callback);
     }
 
     public void Setup(ItemData p_data, System.Action<bool, string, string, int> p_callback)
     {
-        Setup(UI_ITEMICON, p_data, p_callback);
+        Setup(RealmUI.UI_ITEMICON, p_data, p_callback);
     }
 
     private void Setup(string p_iconPath, TableData p_data, System.Action<bool, string, string, int> p_callback)

@@ -16,8 +16,8 @@ public class RealmUI : SeniaUIBase
     }
     private const string L10N_UI_BAG_SPACE_ADD_MSG1 = "UI_BAG_SPACE_ADD_MSG1";
     private const string L10N_UI_BAG_SPACE_ADD_MSG2 = "UI_BAG_SPACE_ADD_MSG2";
-    private const string UI_WEAPONICON_S = "WeaponIcon_S/ui_weaponicon_S2";
-    private const string UI_ITEMICON = "ItemIcon/ui_itemicon";
+    public const string UI_WEAPONICON_S = "WeaponIcon_S/ui_weaponicon_S2";
+    public const string UI_ITEMICON = "ItemIcon/ui_itemicon";
     private const string UI_BATTLE = "Battle/";
     private const int REWARD_MAX = 3;
     public Text realmName;
